@@ -1,14 +1,42 @@
+using System;
 using System.IO;
+using Microsoft.Win32;
+using Xunit;
+
+// The working directory, the registry folder and LogicControl.Instance are one per process.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace ModToaster.Tests
 {
 	public static class TestFolder
 	{
+		public const string GameRegKey = @"SOFTWARE\Electronic Arts\EA Games\Command and Conquer Generals Zero Hour";
+
+		static TestFolder()
+		{
+			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Create());
+		}
+
 		public static string Create()
 		{
 			string path = Path.Combine(Path.GetTempPath(), "mt-test-" + Path.GetRandomFileName());
 			Directory.CreateDirectory(path);
 			return path;
+		}
+
+		/// <summary>
+		/// A game folder and key laid out by the game stand-in; the folder ends with a separator.
+		/// </summary>
+		public static string SetUpGame(string version)
+		{
+			string folder = Create();
+			GameStandIn.Program.Main(new string[] { "--setup", folder, version });
+			return folder + Path.DirectorySeparatorChar;
+		}
+
+		public static void RemoveGame()
+		{
+			Registry.LocalMachine.DeleteSubKeyTree(GameRegKey, false);
 		}
 	}
 }

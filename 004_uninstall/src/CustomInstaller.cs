@@ -123,7 +123,7 @@ namespace uninstall
 				string[] filenames={"MultiplayerScripts.scb","Scripts.ini","SkirmishScripts.scb"};
 				foreach(string file in filenames)
 					if(File.Exists(installDir+"\\backup\\"+file))
-						File.Move(installDir+"\\backup\\"+file,GenDir+"data\\scripts\\"+file);
+						File.Move(installDir+"\\backup\\"+file,GenDir+"Data\\Scripts\\"+file);
 
 				if(File.Exists(GenDir+"ZHAI.big"))
 					File.Delete(GenDir+"ZHAI.big");

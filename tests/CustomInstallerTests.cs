@@ -1,0 +1,100 @@
+using System.Collections;
+using System.Configuration.Install;
+using System.Data;
+using System.IO;
+using Microsoft.Win32;
+using uninstall;
+using Xunit;
+
+namespace ModToaster.Tests
+{
+	public class CustomInstallerTests
+	{
+		private const string ProgramKey = @"SOFTWARE\Future Features\ModToaster";
+		private static readonly string[] Scripts = { "MultiplayerScripts.scb", "Scripts.ini", "SkirmishScripts.scb" };
+		private readonly string installDir = TestFolder.Create();
+
+		public CustomInstallerTests()
+		{
+			foreach (string file in new string[] { "Install_Final.bmp", "launcher.bmp", "ZHAI.big", "ModToasterHelp.chm", "uninstall.dll", "ModToaster.exe" })
+				File.WriteAllText(Path.Combine(installDir, file), "");
+			// As after a first install: with "installed" set, Install shows no message box.
+			Registry.LocalMachine.CreateSubKey(ProgramKey).SetValue("installed", true);
+		}
+
+		/// <summary>
+		/// Calls CustomInstaller as the Windows Installer (and stubs/InstallerHost) does.
+		/// </summary>
+		private void Run(bool install)
+		{
+			CustomInstaller installer = new CustomInstaller();
+			string assemblyPath = installDir + "\\uninstall.dll";
+			installer.Context = new InstallContext(null, new string[] { "/assemblypath=" + assemblyPath });
+			installer.Context.Parameters["assemblypath"] = assemblyPath;
+			if (install)
+				installer.Install(new Hashtable());
+			else
+				installer.Uninstall(new Hashtable());
+		}
+
+		[Fact]
+		public void InstallMovesThePayloadAndBacksUpTheScripts()
+		{
+			string game = TestFolder.SetUpGame("1.04");
+
+			Run(true);
+
+			Assert.Equal(installDir, Registry.LocalMachine.OpenSubKey(ProgramKey).GetValue("InstallPath"));
+			foreach (string file in new string[] { "Install_Final.bmp", "launcher.bmp", "ZHAI.big" })
+			{
+				Assert.True(File.Exists(game + file), file);
+				Assert.False(File.Exists(Path.Combine(installDir, file)), file);
+			}
+			foreach (string file in Scripts)
+			{
+				Assert.True(File.Exists(Path.Combine(installDir, "backup", file)), file);
+				Assert.False(File.Exists(game + "Data/Scripts/" + file), file);
+			}
+		}
+
+		[Fact]
+		public void UninstallDeletesModsAndFilesAndRestoresTheScripts()
+		{
+			string game = TestFolder.SetUpGame("1.04");
+			Run(true);
+			DataTable table = new DataTable("mod");
+			table.Columns.Add("name");
+			table.Columns.Add("file");
+			table.Columns.Add("size", typeof(long));
+			table.Rows.Add("Alpha Strike", "AlphaStrike.big", 1);
+			table.Rows.Add("Desert Storm", "DesertStorm.big", 1);
+			DataSet installed = new DataSet("installed");
+			installed.Tables.Add(table);
+			installed.WriteXml(Path.Combine(installDir, "installed.ml"), XmlWriteMode.WriteSchema);
+			File.WriteAllText(game + "AlphaStrike.big", "active");
+			File.WriteAllText(game + "DesertStorm.Mod", "inactive");
+
+			Run(false);
+
+			foreach (string file in new string[] { "AlphaStrike.big", "DesertStorm.Mod", "Install_Final.bmp", "launcher.bmp", "ZHAI.big" })
+				Assert.False(File.Exists(game + file), file);
+			Assert.True(File.Exists(game + "INIZH.big"));
+			Assert.Empty(Directory.GetFileSystemEntries(installDir));
+			foreach (string file in Scripts)
+				Assert.True(File.Exists(game + "Data/Scripts/" + file), file);
+			Assert.Null(Registry.LocalMachine.OpenSubKey(ProgramKey));
+		}
+
+		[Fact]
+		public void InstallWithoutTheGameOnlyRecordsThePath()
+		{
+			TestFolder.RemoveGame();
+
+			Run(true);
+
+			Assert.Equal(installDir, Registry.LocalMachine.OpenSubKey(ProgramKey).GetValue("InstallPath"));
+			Assert.Equal(6, Directory.GetFiles(installDir).Length);
+			Assert.False(Directory.Exists(Path.Combine(installDir, "backup")));
+		}
+	}
+}
