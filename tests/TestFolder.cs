@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Threading;
+using Engine;
 using Microsoft.Win32;
 using Xunit;
 
@@ -12,9 +14,20 @@ namespace ModToaster.Tests
 	{
 		public const string GameRegKey = @"SOFTWARE\Electronic Arts\EA Games\Command and Conquer Generals Zero Hour";
 
+		/// <summary>
+		/// The engine the tests share, made outside any synchronization context, so that it raises
+		/// its events directly; its settings file lies in a folder of its own.
+		/// </summary>
+		public static readonly LogicControl Engine;
+
 		static TestFolder()
 		{
 			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Create());
+			SynchronizationContext context = SynchronizationContext.Current;
+			SynchronizationContext.SetSynchronizationContext(null);
+			Directory.SetCurrentDirectory(Create());
+			Engine = LogicControl.Instance;
+			SynchronizationContext.SetSynchronizationContext(context);
 		}
 
 		public static string Create()

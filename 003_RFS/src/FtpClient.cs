@@ -57,6 +57,7 @@ namespace RFS
 
 		private string message = null;
 		private string result = null;
+		private string pending = "";
 
 		private int port = 21;
 		private int bytes = 0;
@@ -657,22 +658,21 @@ namespace RFS
 
 		private string readLine()
 		{
-			while(true)
+			// One read may bring several replies (a fast server sends 150 and 226 together), so the
+			// lines after the first are kept for the next call.
+			while(pending.IndexOf('\n') < 0)
 			{
 				bytes = clientSocket.Receive(buffer, buffer.Length, 0);
-				message += ASCII.GetString(buffer, 0, bytes);
-				if(bytes < buffer.Length)
+				pending += ASCII.GetString(buffer, 0, bytes);
+				if(bytes == 0)
 				{
 					break;
 				}
 			}
-			
-			string[] msgArray = message.Split('\n');
 
-			if(message.Length > 2)
-				message = msgArray[msgArray.Length-2];
-			else
-				message = msgArray[0];
+			int lineEnd = pending.IndexOf('\n');
+			message = lineEnd < 0 ? pending : pending.Substring(0, lineEnd);
+			pending = lineEnd < 0 ? "" : pending.Substring(lineEnd + 1);
 
 			if(message.Length > 4 && !message.Substring(3,1).Equals(" ")) 
 				return readLine();
@@ -772,6 +772,7 @@ namespace RFS
 				clientSocket.Close();
 				clientSocket = null;
 			}
+			pending = "";
 			loggedin = false;
 		}
 		#endregion
