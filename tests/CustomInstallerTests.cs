@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Configuration.Install;
-using System.Data;
 using System.IO;
 using Microsoft.Win32;
 using uninstall;
@@ -62,15 +61,7 @@ namespace ModToaster.Tests
 		{
 			string game = TestFolder.SetUpGame("1.04");
 			Run(true);
-			DataTable table = new DataTable("mod");
-			table.Columns.Add("name");
-			table.Columns.Add("file");
-			table.Columns.Add("size", typeof(long));
-			table.Rows.Add("Alpha Strike", "AlphaStrike.big", 1);
-			table.Rows.Add("Desert Storm", "DesertStorm.big", 1);
-			DataSet installed = new DataSet("installed");
-			installed.Tables.Add(table);
-			installed.WriteXml(Path.Combine(installDir, "installed.ml"), XmlWriteMode.WriteSchema);
+			TestFolder.WriteInstalledList(installDir, "Alpha Strike", "AlphaStrike.big", "Desert Storm", "DesertStorm.big");
 			File.WriteAllText(game + "AlphaStrike.big", "active");
 			File.WriteAllText(game + "DesertStorm.Mod", "inactive");
 

@@ -13,7 +13,7 @@ namespace ModToaster.Tests
 	{
 		public const string User = "modder";
 		public const string Password = "toaster";
-		public readonly string Folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "modserver");
+		public readonly string Folder = TestFolder.ModServer;
 		private readonly Process server;
 
 		public FtpServerFixture()

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Threading;
 using Engine;
@@ -12,6 +13,7 @@ namespace ModToaster.Tests
 {
 	public static class TestFolder
 	{
+		public static readonly string ModServer = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "modserver");
 		public const string GameRegKey = @"SOFTWARE\Electronic Arts\EA Games\Command and Conquer Generals Zero Hour";
 
 		/// <summary>
@@ -45,6 +47,22 @@ namespace ModToaster.Tests
 			string folder = Create();
 			GameStandIn.Program.Main(new string[] { "--setup", folder, version });
 			return folder + Path.DirectorySeparatorChar;
+		}
+
+		/// <summary>
+		/// Writes installed.ml into the folder: a row per mod, its name and its file in .big form.
+		/// </summary>
+		public static void WriteInstalledList(string folder, params string[] nameAndFile)
+		{
+			DataTable table = new DataTable("mod");
+			table.Columns.Add("name");
+			table.Columns.Add("file");
+			table.Columns.Add("size", typeof(long));
+			for (int i = 0; i < nameAndFile.Length; i += 2)
+				table.Rows.Add(nameAndFile[i], nameAndFile[i + 1], 1);
+			DataSet installed = new DataSet("installed");
+			installed.Tables.Add(table);
+			installed.WriteXml(Path.Combine(folder, "installed.ml"), XmlWriteMode.WriteSchema);
 		}
 
 		public static void RemoveGame()

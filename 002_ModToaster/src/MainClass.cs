@@ -7,7 +7,8 @@ namespace ModToaster {
         [STAThread]
         static void Main() {
             // Check if ModToaster is already running
-            Process[] AllProcess = Process.GetProcesses();
+            // Listed by name, so that a process which exits while the list is read is skipped.
+            Process[] AllProcess = Process.GetProcessesByName("ModToaster");
             Process CurrentProcess = Process.GetCurrentProcess();
             foreach (Process p in AllProcess) {
                 // The current process is skipped by Id. Any other process named ModToaster, from

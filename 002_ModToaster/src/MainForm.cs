@@ -43,6 +43,7 @@ namespace ModToaster
         private PictureBox pictureBox_Background;
         private Button button_Import;
         private Button button_Export;
+        private Button button_Settings;
         private ToolTip toolTip;
         private IContainer components;
 		/// <summary>
@@ -107,6 +108,7 @@ namespace ModToaster
             this.pictureBox_Background = new System.Windows.Forms.PictureBox();
             this.button_Import = new System.Windows.Forms.Button();
             this.button_Export = new System.Windows.Forms.Button();
+            this.button_Settings = new System.Windows.Forms.Button();
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
             this.SuspendLayout();
             // 
@@ -167,6 +169,9 @@ namespace ModToaster
             this.pictureBox_LowerBackground.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
             this.pictureBox_LowerBackground.TabIndex = 8;
             this.pictureBox_LowerBackground.TabStop = false;
+            this.pictureBox_LowerBackground.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictureBox_LowerBackground_MouseDown);
+            this.pictureBox_LowerBackground.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pictureBox_LowerBackground_MouseMove);
+            this.pictureBox_LowerBackground.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pictureBox_LowerBackground_MouseUp);
             // 
             // imageList_PlayNowButton
             // 
@@ -382,11 +387,25 @@ namespace ModToaster
             this.button_Export.Visible = false;
             this.button_Export.Click += new System.EventHandler(this.button_Export_Click);
             // 
+            // button_Settings
+            // 
+            this.button_Settings.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(31)), 
+                ((System.Byte)(41)), ((System.Byte)(68)));
+            this.button_Settings.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.button_Settings.ForeColor = System.Drawing.Color.White;
+            this.button_Settings.Location = new System.Drawing.Point(195, 55);
+            this.button_Settings.Name = "button_Settings";
+            this.button_Settings.Size = new System.Drawing.Size(60, 24);
+            this.button_Settings.TabIndex = 24;
+            this.button_Settings.Text = "Settings";
+            this.button_Settings.Click += new System.EventHandler(this.button_Settings_Click);
+            // 
             // MainForm
             // 
             this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
             this.BackColor = System.Drawing.SystemColors.Control;
             this.ClientSize = new System.Drawing.Size(297, 663);
+            this.Controls.Add(this.button_Settings);
             this.Controls.Add(this.button_Export);
             this.Controls.Add(this.button_Import);
             this.Controls.Add(this.mtButton1);
@@ -662,9 +681,10 @@ namespace ModToaster
 
                         this.Show();
 
-                        // If the user cancels the download dialog, the mod is not started, but the
-                        // lists are still rebuilt from the engine's current state.
-                        okToPlay = !progressForm.Canceled;
+                        // If the user cancels the download dialog or the install fails, the mod is
+                        // not installed and not started, but the lists are still rebuilt from the
+                        // engine's current state.
+                        okToPlay = LogicControl.Instance.IsModInstalled(name);
 
                         progressForm.Dispose();
 
