@@ -28,6 +28,7 @@ namespace ModToaster.Tests
 			logic.Settings.FtpPassword = FtpServerFixture.Password;
 			logic.ErrorEvent += OnError;
 			logic.TransferStatusEvent += OnTransfer;
+			logic.ConnectionStatusEvent += OnConnection;
 			logic.Refresh();
 		}
 
@@ -35,6 +36,7 @@ namespace ModToaster.Tests
 		{
 			logic.ErrorEvent -= OnError;
 			logic.TransferStatusEvent -= OnTransfer;
+			logic.ConnectionStatusEvent -= OnConnection;
 		}
 
 		private void OnError(object sender, EngineErrorArgs e)
@@ -45,6 +47,11 @@ namespace ModToaster.Tests
 		private void OnTransfer(object sender, EngineTransferArgs e)
 		{
 			lock (events) events.Add(e.Status + " " + e.InfoMessage);
+		}
+
+		private void OnConnection(object sender, EngineConnectionArgs e)
+		{
+			lock (events) events.Add("Connection " + e.Status);
 		}
 
 		private void WaitFor(string eventStart)
@@ -96,6 +103,26 @@ namespace ModToaster.Tests
 			Assert.Contains("Start alpha.zip", events);
 			Assert.Contains("Progress alpha.zip", events);
 			Assert.Equal(File.ReadAllBytes(Path.Combine(server, "alpha.zip")), File.ReadAllBytes(Path.Combine(programDir, "alpha.zip")));
+		}
+
+		[Fact]
+		public void AbortStopsTheDownloadAndClosesTheConnection()
+		{
+			string big = Path.Combine(server, "big.zip");
+			using (FileStream file = File.Create(big))
+				file.SetLength(200000000);
+			File.WriteAllText("index.ml", File.ReadAllText(Path.Combine(server, "index.ml")).Replace("alpha.zip", "big.zip"));
+			logic.Refresh();
+
+			logic.Download("Alpha Strike");
+			WaitFor("Progress big.zip");
+			logic.AbortDownload();
+			WaitFor("Connection Closed");
+			WaitFor("End");
+			File.Delete(big);
+
+			Assert.DoesNotContain("End big.zip", events);
+			Assert.False(File.Exists(Path.Combine(programDir, "big.zip")));
 		}
 
 		[Fact]

@@ -468,7 +468,11 @@ namespace RFS
 				{
 					try
 					{
-						fireError(this, new RFSErrorArgs("Connection was interrupted, operation failed"));
+						// Mono ends the Receive that Terminate shuts down with an exception, not 0 bytes.
+						if(_bTerminate)
+							fireNotify(this, new RFSNotifyArgs(ConnectionStatusEnum.TERMINATED, TransferStatusEnum.EMPTY, remFileName));
+						else
+							fireError(this, new RFSErrorArgs("Connection was interrupted, operation failed"));
 						output.Close();
 						File.Delete(locFileName);
 					}
