@@ -197,7 +197,7 @@ namespace Engine
 				zip.CopyTo(gameDir, entry, size);
 				modFiles.Add(new FileData(entry, name, size));
 			}
-			SetModActive(modFiles, false);
+			SetModActive(gameDir, modFiles, false);
 
 			_installedList.RemoveMod(name);
 			_installedList.AddList(modFiles);
@@ -226,13 +226,14 @@ namespace Engine
 		/// </summary>
 		public void Play(string name)
 		{
+			string gameDir = GameDir;
 			foreach (FileList modFiles in _installedList.RawData)
 			{
-				SetModActive(modFiles, modFiles[0].DisplayName == name);
+				SetModActive(gameDir, modFiles, modFiles[0].DisplayName == name);
 			}
 
-			ProcessStartInfo info = new ProcessStartInfo(GameDir + "generals.exe");
-			info.WorkingDirectory = GameDir;
+			ProcessStartInfo info = new ProcessStartInfo(gameDir + "generals.exe");
+			info.WorkingDirectory = gameDir;
 			Process.Start(info);
 		}
 
@@ -244,11 +245,8 @@ namespace Engine
 		public bool CheckZeroHour()
 		{
 			RegistryKey key = Registry.LocalMachine.OpenSubKey(_settings.GameRegKey);
-			if (key == null || key.GetValue("Version") == null)
-			{
-				return false;
-			}
-			return Convert.ToInt32(key.GetValue("Version")) >= 0x00010004;
+			object version = key == null ? null : key.GetValue("Version");
+			return version != null && Convert.ToInt32(version) >= 0x00010004;
 		}
 
 		/// <summary>
@@ -335,9 +333,8 @@ namespace Engine
 		/// <summary>
 		/// An installed mod's .big files are active under their own name and inactive as .Mod.
 		/// </summary>
-		private void SetModActive(FileList modFiles, bool active)
+		private void SetModActive(string gameDir, FileList modFiles, bool active)
 		{
-			string gameDir = GameDir;
 			foreach (FileData fd in modFiles.Files)
 			{
 				if (!fd.Filename.EndsWith(".big"))
