@@ -1,8 +1,5 @@
-using System.Collections;
-using System.Configuration.Install;
 using System.IO;
 using Microsoft.Win32;
-using uninstall;
 using Xunit;
 
 namespace ModToaster.Tests
@@ -22,18 +19,11 @@ namespace ModToaster.Tests
 		}
 
 		/// <summary>
-		/// Calls CustomInstaller as the Windows Installer (and stubs/InstallerHost) does.
+		/// Calls CustomInstaller through stubs/InstallerHost, which does the Windows Installer's part.
 		/// </summary>
 		private void Run(bool install)
 		{
-			CustomInstaller installer = new CustomInstaller();
-			string assemblyPath = installDir + "\\uninstall.dll";
-			installer.Context = new InstallContext(null, new string[] { "/assemblypath=" + assemblyPath });
-			installer.Context.Parameters["assemblypath"] = assemblyPath;
-			if (install)
-				installer.Install(new Hashtable());
-			else
-				installer.Uninstall(new Hashtable());
+			InstallerHost.Program.Main(new string[] { install ? "install" : "uninstall", installDir });
 		}
 
 		[Fact]

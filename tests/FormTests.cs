@@ -7,7 +7,6 @@ namespace ModToaster.Tests
 {
 	public class FormTests
 	{
-		private readonly LogicControl logic = TestFolder.Engine;
 		private readonly string programDir = TestFolder.Create();
 
 		public FormTests()

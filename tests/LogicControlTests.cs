@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Engine;
-using Microsoft.Win32;
 using uninstall;
 using Xunit;
 
@@ -54,17 +53,26 @@ namespace ModToaster.Tests
 			lock (events) events.Add("Connection " + e.Status);
 		}
 
-		private void WaitFor(string eventStart)
+		private static bool WaitUntil(Func<bool> condition)
 		{
 			Stopwatch watch = Stopwatch.StartNew();
-			while (watch.Elapsed.TotalSeconds < 20)
+			while (!condition())
 			{
-				lock (events)
-					if (events.Exists(e => e.StartsWith(eventStart)))
-						return;
+				if (watch.Elapsed.TotalSeconds > 20)
+					return false;
 				Thread.Sleep(50);
 			}
-			throw new Exception("No event " + eventStart + " in: " + string.Join(", ", events.ToArray()));
+			return true;
+		}
+
+		private void WaitFor(string eventStart)
+		{
+			Func<bool> seen = delegate
+			{
+				lock (events) return events.Exists(e => e.StartsWith(eventStart));
+			};
+			if (!WaitUntil(seen))
+				throw new Exception("No event " + eventStart + " in: " + string.Join(", ", events.ToArray()));
 		}
 
 		/// <summary>
@@ -164,9 +172,7 @@ namespace ModToaster.Tests
 
 			Assert.True(File.Exists(game + "DesertStorm.big"));
 			Assert.True(File.Exists(game + "AlphaStrike.Mod"));
-			Stopwatch watch = Stopwatch.StartNew();
-			while (!File.Exists(game + "game.log") && watch.Elapsed.TotalSeconds < 20)
-				Thread.Sleep(50);
+			Assert.True(WaitUntil(() => File.Exists(game + "game.log")));
 			Assert.Contains("archives: DesertStorm.big INIZH.big W3DZH.big", File.ReadAllText(game + "game.log"));
 
 			logic.Play(null);
