@@ -29,7 +29,8 @@ namespace Engine
 		#region Constructor(s)
 		/// <summary>
 		/// RFS notifies on worker threads, so the events are raised through the context of the
-		/// thread that made the instance (the UI thread), when there is one.
+		/// thread that made the instance (the UI thread), when there is one, and the worker waits
+		/// until each handler returns.
 		/// </summary>
 		private LogicControl()
 		{
@@ -285,7 +286,7 @@ namespace Engine
 		private void Raise(SendOrPostCallback callback)
 		{
 			if (_context != null)
-				_context.Post(callback, null);
+				_context.Send(callback, null);
 			else
 				callback(null);
 		}

@@ -415,7 +415,7 @@ namespace ModToaster
     private void button_No_Click(object sender, System.EventArgs e)
     {
       dialogResult = DialogResult.No;
-      Dispose();
+      Close();
     }
 
     /// <summary>
