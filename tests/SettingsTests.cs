@@ -1,4 +1,7 @@
+using System;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using Engine;
 using Xunit;
 
@@ -23,6 +26,12 @@ namespace ModToaster.Tests
 			Assert.Equal("player", read.FtpUserName);
 			Assert.Equal("secret", read.FtpPassword);
 			Assert.DoesNotContain("secret", File.ReadAllText(file));
+			// The password as the built-in DES key encrypts it, after the server and the user name.
+			ICryptoTransform builtInKey = DES.Create().CreateEncryptor(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, new byte[] { 8, 7, 6, 5, 4, 3, 2, 1 });
+			byte[] encrypted = null;
+			foreach (string value in new string[] { "ftp.example.org", "player", "secret" })
+				encrypted = builtInKey.TransformFinalBlock(Encoding.ASCII.GetBytes(value), 0, value.Length);
+			Assert.DoesNotContain(BitConverter.ToString(encrypted), BitConverter.ToString(File.ReadAllBytes(file)));
 		}
 
 		[Fact]

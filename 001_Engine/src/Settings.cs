@@ -48,9 +48,10 @@ namespace Engine
 				}
 			}
 			IFormatter formatter = new BinaryFormatter();
-			Stream stream = new FileStream(_settingsFile, FileMode.Create, FileAccess.Write, FileShare.None);
-			formatter.Serialize(stream, _settingsData);
-			stream.Close();
+			using (Stream stream = new FileStream(_settingsFile, FileMode.Create, FileAccess.Write, FileShare.None))
+			{
+				formatter.Serialize(stream, _settingsData);
+			}
 		}
 
 		public void LoadSettings()

@@ -40,8 +40,16 @@ namespace Engine
 			src = decryptor.TransformFinalBlock(src, 0, src.Length);
 			_userName = Encoding.ASCII.GetString(src);
 
+			// The password is protected for the current user; a file saved before that holds it DES encrypted.
 			src = (byte[])info.GetValue("p33", typeof(byte[]));
-			src = decryptor.TransformFinalBlock(src, 0, src.Length);
+			try
+			{
+				src = ProtectedData.Unprotect(src, null, DataProtectionScope.CurrentUser);
+			}
+			catch (CryptographicException)
+			{
+				src = decryptor.TransformFinalBlock(src, 0, src.Length);
+			}
 			_password = Encoding.ASCII.GetString(src);
 		}
 
@@ -66,7 +74,7 @@ namespace Engine
 			info.AddValue("p4", encrypted);
 
 			src = Encoding.ASCII.GetBytes(_password);
-			encrypted = encryptor.TransformFinalBlock(src, 0, src.Length);
+			encrypted = ProtectedData.Protect(src, null, DataProtectionScope.CurrentUser);
 			info.AddValue("p33", encrypted);
 		}
 		#endregion
