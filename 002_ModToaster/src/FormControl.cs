@@ -198,7 +198,7 @@ namespace ModToaster {
             int x = e.X - refX;
             int y = e.Y - refY;
 
-            if((x==this.ParentForm.Location.X) && (y==this.ParentForm.Location.Y)) {
+            if((x==0) && (y==0)) {
                 return;
             }
 

@@ -51,6 +51,8 @@ namespace ModToaster
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
+			if( disposing && components != null )
+				components.Dispose();
 			base.Dispose( disposing );
 		}
 		
@@ -148,7 +150,7 @@ namespace ModToaster
 
 			set 
 			{ 
-				adjustToImageSize = true;
+				adjustToImageSize = value;
 			}
 		}
 

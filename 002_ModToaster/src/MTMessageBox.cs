@@ -6,17 +6,21 @@ namespace ModToaster
     {
         public static DialogResult Show(string question)
         {
-            YesNoForm dlg = new YesNoForm(question);
-            // Blocks until the form closes, so Result holds the answer.
-            dlg.ShowDialog();
+            using (YesNoForm dlg = new YesNoForm(question))
+            {
+                // Blocks until the form closes, so Result holds the answer.
+                dlg.ShowDialog();
 
-            return dlg.Result;
+                return dlg.Result;
+            }
         }
 
         public static DialogResult Show(string title, string info)
         {
-            NotificationForm dlg = new NotificationForm(title, info, true);
-            dlg.ShowDialog();
+            using (NotificationForm dlg = new NotificationForm(title, info, true))
+            {
+                dlg.ShowDialog();
+            }
             // OK however the notice was closed.
             return DialogResult.OK;
         }

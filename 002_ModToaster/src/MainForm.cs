@@ -673,9 +673,11 @@ namespace ModToaster
                     {
                         this.Hide();
 
-                        ProgressForm progressForm = new ProgressForm(name);
-
+                        // Started before the progress form is made, so a download that fails to
+                        // start leaves no form listening to the engine.
                         LogicControl.Instance.Download(name);
+
+                        ProgressForm progressForm = new ProgressForm(name);
 
                         progressForm.ShowDialog();
 
@@ -716,6 +718,8 @@ namespace ModToaster
             catch (Exception ex)
             {
                 System.Windows.Forms.MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                // The window may have been hidden for a download that failed to start.
+                this.Show();
             }
         }
 
@@ -816,11 +820,11 @@ namespace ModToaster
 
         private void listView_ReadyToPlay_KeyDown(object sender, KeyEventArgs e)
         {
-            // Uninstalls the mod first, then moves the row to the not-installed list. The lists
-            // are not rebuilt from the engine.
+            // Uninstalls the focused mod first, then moves the row to the not-installed list; with
+            // no focused row nothing happens. The lists are not rebuilt from the engine.
             if (e.KeyData == Keys.Delete)
             {
-                if (this.listView_ReadyToPlay.Items.Count > 0)
+                if (this.listView_ReadyToPlay.Items.Count > 0 && this.listView_ReadyToPlay.FocusedItem != null)
                 {
                     if (this.listView_ReadyToPlay.FocusedItem != null)
                     {
@@ -948,6 +952,8 @@ namespace ModToaster
                     System.Windows.Forms.MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
+
+            this.ResetModList();
         }
 
         private void button_Export_Click(object sender, EventArgs e)

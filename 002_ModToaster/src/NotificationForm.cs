@@ -25,7 +25,8 @@ namespace ModToaster
 
 			//register events
 			Engine.LogicControl.Instance.ErrorEvent += new EngineErrorEvent(logicControl_Error);
-			// Both handlers stay on the engine singleton until index.ml finishes transferring.
+			// Both handlers stay on the engine singleton until index.ml finishes transferring or the
+			// form is disposed.
 			Engine.LogicControl.Instance.TransferStatusEvent += new EngineTransferEvent(logicControl_Transfer);
 		}
 
@@ -61,6 +62,12 @@ namespace ModToaster
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
+			if( disposing )
+			{
+				// A notice closed after an error, or by the user, stops listening to the engine.
+				Engine.LogicControl.Instance.ErrorEvent -= new EngineErrorEvent(logicControl_Error);
+				Engine.LogicControl.Instance.TransferStatusEvent -= new EngineTransferEvent(logicControl_Transfer);
+			}
 			base.Dispose( disposing );
 		}
 

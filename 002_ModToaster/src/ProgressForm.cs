@@ -62,6 +62,10 @@ namespace ModToaster
 			{
 				if( components != null )
 					components.Dispose();
+				// After an abort the handlers are still attached; the engine outlives the form.
+				LogicControl.Instance.ErrorEvent -= new EngineErrorEvent(logicControl_Error);
+				LogicControl.Instance.ConnectionStatusEvent -= new EngineConnectionEvent(logicControl_Connection);
+				LogicControl.Instance.TransferStatusEvent -= new EngineTransferEvent(logicControl_Transfer);
 			}
 			base.Dispose( disposing );
 		}
@@ -299,6 +303,8 @@ namespace ModToaster
 			LogicControl.Instance.ConnectionStatusEvent -= new EngineConnectionEvent(logicControl_Connection);
 			LogicControl.Instance.TransferStatusEvent -= new EngineTransferEvent(logicControl_Transfer);
 
+			// As after End, the detached form closes without asking to abort.
+			canceled = true;
 			Close();
 		}
 
