@@ -25,13 +25,17 @@ namespace ModToaster
 
 			//register events
 			Engine.LogicControl.Instance.ErrorEvent += new EngineErrorEvent(logicControl_Error);
-			// Both handlers stay on the engine singleton until index.ml finishes transferring or the
-			// form is disposed.
+			// Both handlers stay on the engine singleton until index.ml finishes transferring, an
+			// error closes the form or the form is disposed.
 			Engine.LogicControl.Instance.TransferStatusEvent += new EngineTransferEvent(logicControl_Transfer);
 		}
 
 		private void logicControl_Error(object sender, EngineErrorArgs e)
 		{
+			// The form closes on this error, so it stops listening to the engine first.
+			Engine.LogicControl.Instance.ErrorEvent -= new EngineErrorEvent(logicControl_Error);
+			Engine.LogicControl.Instance.TransferStatusEvent -= new EngineTransferEvent(logicControl_Transfer);
+
 			MessageBox.Show(e.ErrorMessage, "Error",
 				MessageBoxButtons.OK, MessageBoxIcon.Error);
 
@@ -64,7 +68,7 @@ namespace ModToaster
 		{
 			if( disposing )
 			{
-				// A notice closed after an error, or by the user, stops listening to the engine.
+				// A notice closed by the user stops listening to the engine.
 				Engine.LogicControl.Instance.ErrorEvent -= new EngineErrorEvent(logicControl_Error);
 				Engine.LogicControl.Instance.TransferStatusEvent -= new EngineTransferEvent(logicControl_Transfer);
 			}
