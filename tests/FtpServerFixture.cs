@@ -7,32 +7,41 @@ using System.Threading;
 namespace ModToaster.Tests
 {
 	/// <summary>
-	/// Debian's FTP server (pyftpdlib) on 127.0.0.1:21, serving the sample mods folder.
+	/// Debian's FTP server (pyftpdlib) on 127.0.0.1:21, serving the sample mods folder; and a second
+	/// one whose passive replies name an address where nothing listens, so its data connections fail.
 	/// </summary>
 	public class FtpServerFixture : IDisposable
 	{
 		public const string User = "modder";
 		public const string Password = "toaster";
+		public const int UnreachableDataPort = 2121;
 		public readonly string Folder = TestFolder.ModServer;
 		private readonly Process server;
+		private readonly Process unreachableData;
 
 		public FtpServerFixture()
 		{
-			ProcessStartInfo info = new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p 21 -d \"" + Folder + "\" -u " + User + " -P " + Password);
+			server = Start(21, "");
+			unreachableData = Start(UnreachableDataPort, " -n 127.0.0.2");
+		}
+
+		private Process Start(int port, string options)
+		{
+			ProcessStartInfo info = new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + port + options + " -d \"" + Folder + "\" -u " + User + " -P " + Password);
 			info.UseShellExecute = false;
 			info.RedirectStandardOutput = true;
 			info.RedirectStandardError = true;
-			server = Process.Start(info);
-			server.OutputDataReceived += delegate { };
-			server.ErrorDataReceived += delegate { };
-			server.BeginOutputReadLine();
-			server.BeginErrorReadLine();
+			Process process = Process.Start(info);
+			process.OutputDataReceived += delegate { };
+			process.ErrorDataReceived += delegate { };
+			process.BeginOutputReadLine();
+			process.BeginErrorReadLine();
 			for (int i = 0; i < 100; i++)
 			{
 				try
 				{
-					new TcpClient("127.0.0.1", 21).Close();
-					return;
+					new TcpClient("127.0.0.1", port).Close();
+					return process;
 				}
 				catch (SocketException)
 				{
@@ -44,8 +53,11 @@ namespace ModToaster.Tests
 
 		public void Dispose()
 		{
-			server.Kill();
-			server.WaitForExit();
+			foreach (Process process in new Process[] { server, unreachableData })
+			{
+				process.Kill();
+				process.WaitForExit();
+			}
 		}
 	}
 }

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Engine;
+using RFS;
 using uninstall;
 using Xunit;
 
@@ -111,6 +112,19 @@ namespace ModToaster.Tests
 			Assert.Contains("Start alpha.zip", events);
 			Assert.Contains("Progress alpha.zip", events);
 			Assert.Equal(File.ReadAllBytes(Path.Combine(server, "alpha.zip")), File.ReadAllBytes(Path.Combine(programDir, "alpha.zip")));
+			// After the transfer there is nothing to stop.
+			logic.AbortDownload();
+		}
+
+		[Fact]
+		public void ADataConnectionThatFailsReleasesTheLocalFile()
+		{
+			FtpClient client = new FtpClient("127.0.0.1", FtpServerFixture.User, FtpServerFixture.Password, 10, FtpServerFixture.UnreachableDataPort);
+			string local = Path.Combine(programDir, "alpha.zip");
+
+			client.Download(delegate { }, delegate { }, "alpha.zip", local, 8928, false);
+
+			File.Open(local, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
 		}
 
 		[Fact]
@@ -145,6 +159,25 @@ namespace ModToaster.Tests
 			logic.Settings.FtpPassword = "wrong";
 			logic.DownloadIndex();
 			WaitFor("Error Password incorect");
+
+			// Nothing listens there.
+			logic.Settings.RemoteDirectory = "127.0.0.2";
+			logic.DownloadIndex();
+			WaitFor("Error Failed to open connection to the server");
+		}
+
+		[Fact]
+		public void LogOnWithAWrongPasswordIsNotLoggedIn()
+		{
+			bool loggedOn = false;
+			RemoteFtpFileSystem ftp = new RemoteFtpFileSystem("127.0.0.1", FtpServerFixture.User, "wrong");
+			// The file system itself notifies once the login has returned; its client notifies before.
+			ftp.NotifyStatusEvent += delegate(object sender, RFSNotifyArgs e) { loggedOn |= sender == ftp; };
+
+			ftp.LogOn();
+
+			Assert.True(WaitUntil(() => loggedOn));
+			Assert.False(ftp.IsLoggedIn);
 		}
 
 		[Fact]

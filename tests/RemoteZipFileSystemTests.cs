@@ -27,11 +27,14 @@ namespace ModToaster.Tests
 		[Fact]
 		public void ListsEntriesAndTheirSizes()
 		{
-			RemoteZipFileSystem zip = new RemoteZipFileSystem(WriteZip("a.big", "b.txt"));
+			string path = WriteZip("a.big", "b.txt");
+			RemoteZipFileSystem zip = new RemoteZipFileSystem(path);
 
 			Assert.Equal(new[] { "a.big", "b.txt" }, System.Array.FindAll(zip.GetFiles(), f => f.Length > 0));
 			Assert.Equal("data of b.txt".Length, zip.GetFileSize("b.txt"));
 			Assert.Equal(-1, zip.GetFileSize("c.big"));
+			// As a new download of the archive writes it.
+			File.Create(path).Close();
 		}
 
 		[Fact]
@@ -45,6 +48,10 @@ namespace ModToaster.Tests
 
 			Assert.Equal("data of a.big", File.ReadAllText(target + "a.big"));
 			Assert.False(File.Exists(target + "b.txt"));
+
+			zip.CopyTo(Path.Combine(dir, "game"), "b.txt", zip.GetFileSize("b.txt"));
+
+			Assert.Equal("data of b.txt", File.ReadAllText(target + "b.txt"));
 		}
 
 		[Fact]

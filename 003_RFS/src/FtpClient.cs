@@ -215,6 +215,7 @@ namespace RFS
 
 				if(resultCode != 200)
 					throw new FtpException(result.Substring(4));
+				binMode = value;
 			}
 		}
 
@@ -260,7 +261,7 @@ namespace RFS
 			} 
 			catch(Exception) 
 			{
-				if(clientSocket != null && clientSocket.Connected) 
+				if(clientSocket != null && !clientSocket.Connected) 
 				{
 					clientSocket.Close();
 					fireError(this, new RFSErrorArgs("Failed to open connection to the server"));
@@ -352,6 +353,8 @@ namespace RFS
 		/// <param name="resume">When true, resume the download from the size of the local copy (if any).</param>
 		public string Download(NotifyCallback fireNotify, ErrorCallback fireError, string remFileName, string locFileName, long fSize, bool resume)
 		{
+			FileStream output = null;
+
 			try
 			{
 				if(_bTerminate)
@@ -372,8 +375,6 @@ namespace RFS
 
 				if(locFileName.Equals(""))
 					locFileName = remFileName;
-
-				FileStream output = null;
 
 				if(File.Exists(locFileName))
 					File.Delete(locFileName);
@@ -396,6 +397,7 @@ namespace RFS
 					fireNotify(this,new RFSNotifyArgs(ConnectionStatusEnum.TERMINATED, 
 						TransferStatusEnum.EMPTY));
 					cSocket.Close();
+					_dataSocket = null;
 					output.Close();
 					File.Delete(locFileName);
 					return remFileName;
@@ -448,6 +450,7 @@ namespace RFS
 							// otherwise the shutdown may deadlock
 							if(cSocket.Connected)
 								cSocket.Close();
+							_dataSocket = null;
 
 							fireNotify(this,
 								new RFSNotifyArgs(ConnectionStatusEnum.TERMINATED, 
@@ -473,6 +476,8 @@ namespace RFS
 							fireNotify(this, new RFSNotifyArgs(ConnectionStatusEnum.TERMINATED, TransferStatusEnum.EMPTY, remFileName));
 						else
 							fireError(this, new RFSErrorArgs("Connection was interrupted, operation failed"));
+						cSocket.Close();
+						_dataSocket = null;
 						output.Close();
 						File.Delete(locFileName);
 					}
@@ -483,6 +488,7 @@ namespace RFS
 				output.Close();
 				if(cSocket.Connected)
 					cSocket.Close();
+				_dataSocket = null;
 				
 				readResponse();
 
@@ -490,7 +496,10 @@ namespace RFS
 			}
 			catch
 			{
+				if(output != null)
+					output.Close();
 				fireError(this, new RFSErrorArgs("Download operation failed, download aborted"));
+				return "";
 			}
 
 			return remFileName;
@@ -755,9 +764,10 @@ namespace RFS
 			}
 			catch(Exception ex)
 			{
-				if(_dataSocket != null && _dataSocket.Connected)
+				if(_dataSocket != null)
 				{
 					_dataSocket.Close();
+					_dataSocket = null;
 				}
 
 				throw new FtpException("Can't connect to remote server", ex);

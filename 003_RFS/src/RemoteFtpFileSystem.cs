@@ -62,9 +62,9 @@ namespace RFS
 		{
 			try
 			{
-				_loggedIn = true;
 				FtpClient.LoginCallback deleg = (FtpClient.LoginCallback)((AsyncResult)ar).AsyncDelegate;
-				deleg.EndInvoke(ar);
+				// Login returns 0 once logged in and a negative code when it failed.
+				_loggedIn = deleg.EndInvoke(ar) == 0;
 				FireNotifyEvent(this,
 					new RFSNotifyArgs(ConnectionStatusEnum.CONNECTED,TransferStatusEnum.EMPTY));
 			}

@@ -42,6 +42,10 @@ namespace RFS
 			if(ActiveDirectory == "")
 				throw new Exception("No zip archive is set!");
 
+			// The entry goes inside the folder whether or not the folder ends with a separator.
+			if(targetDirectory.Length > 0 && Path.GetFileName(targetDirectory).Length > 0)
+				targetDirectory += Path.DirectorySeparatorChar;
+
 			FileStream fs = File.OpenRead(ActiveDirectory);
 
 			ZipInputStream zipStream  = new ZipInputStream(fs);
@@ -118,7 +122,7 @@ namespace RFS
 			{
 				tmpst += entry.Name+";";
 			}
-			fileNames = tmpst.Split(';');
+			fileNames = tmpst.Split(new char[]{';'}, StringSplitOptions.RemoveEmptyEntries);
 
 			//File
 			zipStream.Close();
@@ -146,10 +150,13 @@ namespace RFS
 			}
 
 			ZipEntry entry;
-			while((entry = zipStream.GetNextEntry()) != null)
+			using(zipStream)
 			{
-				if(entry.Name == filename)
-					return entry.Size;
+				while((entry = zipStream.GetNextEntry()) != null)
+				{
+					if(entry.Name == filename)
+						return entry.Size;
+				}
 			}
 
 			return -1;
