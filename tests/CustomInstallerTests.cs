@@ -1,3 +1,4 @@
+using System.Configuration.Install;
 using System.IO;
 using Microsoft.Win32;
 using Xunit;
@@ -76,6 +77,47 @@ namespace ModToaster.Tests
 			Assert.Equal(installDir, Registry.LocalMachine.OpenSubKey(ProgramKey).GetValue("InstallPath"));
 			Assert.Equal(6, Directory.GetFiles(installDir).Length);
 			Assert.False(Directory.Exists(Path.Combine(installDir, "backup")));
+		}
+
+		[Fact]
+		public void InstallThatCannotBackUpTheScriptsFails()
+		{
+			TestFolder.SetUpGame("1.04");
+			Directory.CreateDirectory(Path.Combine(installDir, "backup"));
+			File.WriteAllText(Path.Combine(installDir, "backup", "Scripts.ini"), "from an earlier install");
+
+			Assert.Throws<InstallException>(() => Run(true));
+		}
+
+		[Fact]
+		public void UninstallThatFailsCanBeRunAgain()
+		{
+			string game = TestFolder.SetUpGame("1.04");
+			Run(true);
+			File.WriteAllText(game + "Data/Scripts/Scripts.ini", "made again by the game");
+
+			Assert.Throws<InstallException>(() => Run(false));
+			Assert.NotNull(Registry.LocalMachine.OpenSubKey(ProgramKey));
+
+			File.Delete(game + "Data/Scripts/Scripts.ini");
+			Run(false);
+
+			foreach (string file in Scripts)
+				Assert.True(File.Exists(game + "Data/Scripts/" + file), file);
+			Assert.Null(Registry.LocalMachine.OpenSubKey(ProgramKey));
+		}
+
+		[Fact]
+		public void UninstallKeepsTheGamesOwnBitmap()
+		{
+			string game = TestFolder.SetUpGame("1.04");
+			File.WriteAllText(game + "launcher.bmp", "the game's");
+			Run(true);
+
+			Run(false);
+
+			Assert.Equal("the game's", File.ReadAllText(game + "launcher.bmp"));
+			Assert.False(File.Exists(game + "Install_Final.bmp"));
 		}
 	}
 }

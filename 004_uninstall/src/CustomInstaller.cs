@@ -22,7 +22,8 @@ namespace uninstall
 		{
 			base.Install(savedState);
 
-			// Any exception ends the remaining steps silently; steps already done stay done.
+			// Any exception ends the remaining steps and fails the install; steps already done stay
+			// done. Only a help file that cannot be opened leaves the install as it is.
 			try
 			{
 				#region new startup/install
@@ -79,7 +80,11 @@ namespace uninstall
 
 				#endregion
 			}
-			catch{}			
+			catch(Exception ex)
+			{
+				if(!(ex is System.ComponentModel.Win32Exception))
+					throw new System.Configuration.Install.InstallException(ex.Message, ex);
+			}
 		}
 
 		public override void Uninstall(System.Collections.IDictionary savedState)
@@ -96,17 +101,22 @@ namespace uninstall
 				string installDir=(string)key.GetValue("InstallPath");
 				if(installDir=="") return;
 
-				Registry.LocalMachine.DeleteSubKey(_modToasterRootKey); //remove registry key
-
 				RegistryKey soft=Registry.LocalMachine.OpenSubKey(GameRegKey);
-				if(soft==null) return;
+				if(soft==null)
+				{
+					Registry.LocalMachine.DeleteSubKey(_modToasterRootKey); //remove registry key
+					return;
+				}
 
 				string GenDir=(string)soft.GetValue("InstallPath");
 
 				DeleteMods(installDir);		//delete mod files
+				// A bitmap still in the install folder was not moved, as the game had its own.
+				bool finalMoved=!File.Exists(installDir+"\\Install_Final.bmp");
+				bool launcherMoved=!File.Exists(installDir+"\\launcher.bmp");
 				RemoveModToasterFiles(installDir);	//remove files in install directory
 
-				if(File.Exists(GenDir+"Install_Final.bmp"))
+				if(finalMoved && File.Exists(GenDir+"Install_Final.bmp"))
 				{
 					// Setting Archive clears any read-only flag, which File.Delete would otherwise
 					// reject.
@@ -114,7 +124,7 @@ namespace uninstall
 					File.Delete(GenDir+"Install_Final.bmp");
 				}
 
-				if(File.Exists(GenDir+"launcher.bmp"))
+				if(launcherMoved && File.Exists(GenDir+"launcher.bmp"))
 				{
 					File.SetAttributes(GenDir+"launcher.bmp",FileAttributes.Archive);
 					File.Delete(GenDir+"launcher.bmp");
@@ -128,15 +138,20 @@ namespace uninstall
 				if(File.Exists(GenDir+"ZHAI.big"))
 					File.Delete(GenDir+"ZHAI.big");
 				
-				// The non-recursive delete succeeds only if every backup was restored; otherwise
-				// it throws into the outer catch.
-				if(Directory.Exists(installDir+"\\backup\\"))
+				// The folder is deleted only if every backup was restored and nothing else is kept
+				// in it.
+				if(Directory.Exists(installDir+"\\backup\\") && Directory.GetFileSystemEntries(installDir+"\\backup\\").Length==0)
 					Directory.Delete(installDir+"\\backup\\");
-				
+
+				// Removed last, so that after a failure a second uninstall still finds the folder.
+				Registry.LocalMachine.DeleteSubKey(_modToasterRootKey); //remove registry key
 
 				#endregion
 			}
-			catch{}
+			catch(Exception ex)
+			{
+				throw new System.Configuration.Install.InstallException(ex.Message, ex);
+			}
 		}
 
 		public void DeleteMods(string installDir)
