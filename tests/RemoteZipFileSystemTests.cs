@@ -30,7 +30,7 @@ namespace ModToaster.Tests
 			string path = WriteZip("a.big", "b.txt");
 			RemoteZipFileSystem zip = new RemoteZipFileSystem(path);
 
-			Assert.Equal(new[] { "a.big", "b.txt" }, System.Array.FindAll(zip.GetFiles(), f => f.Length > 0));
+			Assert.Equal(new[] { "a.big", "b.txt" }, zip.GetFiles());
 			Assert.Equal("data of b.txt".Length, zip.GetFileSize("b.txt"));
 			Assert.Equal(-1, zip.GetFileSize("c.big"));
 			// As a new download of the archive writes it.

@@ -192,8 +192,6 @@ namespace Engine
 			FileList modFiles = new FileList();
 			foreach (string entry in entries)
 			{
-				if (entry.Length == 0)
-					continue;
 				long size = zip.GetFileSize(entry);
 				zip.CopyTo(gameDir, entry, size);
 				modFiles.Add(new FileData(entry, name, size));
