@@ -20,7 +20,7 @@ namespace ModToaster
         private System.Windows.Forms.ImageList imageList_CheckForUpdates;
 		
 		private System.Windows.Forms.PictureBox pictureBox_ReadyToPlay;
-		private System.Windows.Forms.PictureBox pictureBox1;
+		private System.Windows.Forms.PictureBox pictureBox_NotInstalled;
 
 		private System.Windows.Forms.ListView listView_NotInstalled;
 		private System.Windows.Forms.ListView listView_ReadyToPlay;
@@ -33,12 +33,12 @@ namespace ModToaster
 		private System.Windows.Forms.ImageList imageList_ReadyToPlay;
 		private System.Windows.Forms.ImageList imageList_NotInstalled;
 		private System.Windows.Forms.PictureBox pictureBox_Banner;
-		private FormControl formControl1;
+		private FormControl formControl_Title;
 		private MTButton button_CheckForUpdates;
 		private MTButton button_VisitModWebsite;
 		private MTButton button_PlayNow;
 		private MTButton button_CheckZeroHour;
-		private MTButton mtButton1;
+		private MTButton button_About;
         private System.Windows.Forms.ImageList imageList_About;
         private PictureBox pictureBox_Background;
         private Button button_Import;
@@ -97,14 +97,14 @@ namespace ModToaster
             this.columnHeader_InstalledModName = new System.Windows.Forms.ColumnHeader();
             this.imageList_ReadyToPlay = new System.Windows.Forms.ImageList(this.components);
             this.pictureBox_ReadyToPlay = new System.Windows.Forms.PictureBox();
-            this.pictureBox1 = new System.Windows.Forms.PictureBox();
+            this.pictureBox_NotInstalled = new System.Windows.Forms.PictureBox();
             this.pictureBox_Banner = new System.Windows.Forms.PictureBox();
-            this.formControl1 = new FormControl();
+            this.formControl_Title = new FormControl();
             this.button_CheckForUpdates = new MTButton();
             this.button_VisitModWebsite = new MTButton();
             this.button_PlayNow = new MTButton();
             this.button_CheckZeroHour = new MTButton();
-            this.mtButton1 = new MTButton();
+            this.button_About = new MTButton();
             this.pictureBox_Background = new System.Windows.Forms.PictureBox();
             this.button_Import = new System.Windows.Forms.Button();
             this.button_Export = new System.Windows.Forms.Button();
@@ -253,15 +253,15 @@ namespace ModToaster
             this.pictureBox_ReadyToPlay.TabIndex = 16;
             this.pictureBox_ReadyToPlay.TabStop = false;
             // 
-            // pictureBox1
+            // pictureBox_NotInstalled
             // 
-            this.pictureBox1.Image = ((System.Drawing.Image)(resources.GetObject("pictureBox1.Image")));
-            this.pictureBox1.Location = new System.Drawing.Point(35, 286);
-            this.pictureBox1.Name = "pictureBox1";
-            this.pictureBox1.Size = new System.Drawing.Size(225, 14);
-            this.pictureBox1.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
-            this.pictureBox1.TabIndex = 17;
-            this.pictureBox1.TabStop = false;
+            this.pictureBox_NotInstalled.Image = ((System.Drawing.Image)(resources.GetObject("pictureBox_NotInstalled.Image")));
+            this.pictureBox_NotInstalled.Location = new System.Drawing.Point(35, 286);
+            this.pictureBox_NotInstalled.Name = "pictureBox_NotInstalled";
+            this.pictureBox_NotInstalled.Size = new System.Drawing.Size(225, 14);
+            this.pictureBox_NotInstalled.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
+            this.pictureBox_NotInstalled.TabIndex = 17;
+            this.pictureBox_NotInstalled.TabStop = false;
             // 
             // pictureBox_Banner
             // 
@@ -273,15 +273,15 @@ namespace ModToaster
             this.pictureBox_Banner.TabIndex = 18;
             this.pictureBox_Banner.TabStop = false;
             // 
-            // formControl1
+            // formControl_Title
             // 
-            this.formControl1.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(12)), ((System.Byte)(24)), ((System.Byte)(58)));
-            this.formControl1.Caption = "Mod Toaster";
-            this.formControl1.Cursor = System.Windows.Forms.Cursors.SizeAll;
-            this.formControl1.Location = new System.Drawing.Point(53, 8);
-            this.formControl1.Name = "formControl1";
-            this.formControl1.Size = new System.Drawing.Size(207, 23);
-            this.formControl1.TabIndex = 20;
+            this.formControl_Title.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(12)), ((System.Byte)(24)), ((System.Byte)(58)));
+            this.formControl_Title.Caption = "Mod Toaster";
+            this.formControl_Title.Cursor = System.Windows.Forms.Cursors.SizeAll;
+            this.formControl_Title.Location = new System.Drawing.Point(53, 8);
+            this.formControl_Title.Name = "formControl_Title";
+            this.formControl_Title.Size = new System.Drawing.Size(207, 23);
+            this.formControl_Title.TabIndex = 20;
             // 
             // button_CheckForUpdates
             // 
@@ -335,18 +335,18 @@ namespace ModToaster
             this.button_CheckZeroHour.ToolTipHelp = "Checks your Zero Hour for compatibility with modToaster and runs cleaning feature";
             this.button_CheckZeroHour.ButtonClick += new System.EventHandler(this.button_CheckZeroHour_Click);
             // 
-            // mtButton1
+            // button_About
             // 
-            this.mtButton1.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
-            this.mtButton1.BackColor = System.Drawing.Color.White;
-            this.mtButton1.ImageList = this.imageList_About;
-            this.mtButton1.Location = new System.Drawing.Point(38, 624);
-            this.mtButton1.Name = "mtButton1";
-            this.mtButton1.Size = new System.Drawing.Size(221, 20);
-            this.mtButton1.TabIndex = 7;
-            this.mtButton1.TabStop = false;
-            this.mtButton1.ToolTipHelp = "Information regarding the modToaster";
-            this.mtButton1.ButtonClick += new System.EventHandler(this.button_LoremIspum_Click);
+            this.button_About.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
+            this.button_About.BackColor = System.Drawing.Color.White;
+            this.button_About.ImageList = this.imageList_About;
+            this.button_About.Location = new System.Drawing.Point(38, 624);
+            this.button_About.Name = "button_About";
+            this.button_About.Size = new System.Drawing.Size(221, 20);
+            this.button_About.TabIndex = 7;
+            this.button_About.TabStop = false;
+            this.button_About.ToolTipHelp = "Information regarding the modToaster";
+            this.button_About.ButtonClick += new System.EventHandler(this.button_About_ButtonClick);
             // 
             // pictureBox_Background
             // 
@@ -408,14 +408,14 @@ namespace ModToaster
             this.Controls.Add(this.button_Settings);
             this.Controls.Add(this.button_Export);
             this.Controls.Add(this.button_Import);
-            this.Controls.Add(this.mtButton1);
+            this.Controls.Add(this.button_About);
             this.Controls.Add(this.button_CheckZeroHour);
             this.Controls.Add(this.button_PlayNow);
             this.Controls.Add(this.button_VisitModWebsite);
             this.Controls.Add(this.button_CheckForUpdates);
-            this.Controls.Add(this.formControl1);
+            this.Controls.Add(this.formControl_Title);
             this.Controls.Add(this.pictureBox_Banner);
-            this.Controls.Add(this.pictureBox1);
+            this.Controls.Add(this.pictureBox_NotInstalled);
             this.Controls.Add(this.pictureBox_ReadyToPlay);
             this.Controls.Add(this.listView_ReadyToPlay);
             this.Controls.Add(this.pictureBox_UpperBackground);
@@ -786,7 +786,7 @@ namespace ModToaster
             enableButtons = true;
         }
 
-        private void button_LoremIspum_Click(object sender, System.EventArgs e)
+        private void button_About_ButtonClick(object sender, System.EventArgs e)
         {
             AboutForm aboutForm = new AboutForm();
             aboutForm.ShowDialog();

@@ -26,7 +26,7 @@ namespace ModToaster
 		private System.Windows.Forms.ImageList imageList1;
 		private System.Windows.Forms.NotifyIcon notifyIcon;
 		private System.Windows.Forms.ContextMenu contextMenu;
-		private System.Windows.Forms.MenuItem menuItem2;
+		private System.Windows.Forms.MenuItem menuItem_Separator;
 		private System.Windows.Forms.MenuItem menuItem_ShowProgress;
 		private System.Windows.Forms.MenuItem menuItem_CancelDownload;
 		private System.Windows.Forms.Label label_BytesReceived;
@@ -87,7 +87,7 @@ namespace ModToaster
 			this.notifyIcon = new System.Windows.Forms.NotifyIcon(this.components);
 			this.contextMenu = new System.Windows.Forms.ContextMenu();
 			this.menuItem_ShowProgress = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
+			this.menuItem_Separator = new System.Windows.Forms.MenuItem();
 			this.menuItem_CancelDownload = new System.Windows.Forms.MenuItem();
 			this.label_BytesReceived = new System.Windows.Forms.Label();
 			this.SuspendLayout();
@@ -145,7 +145,7 @@ namespace ModToaster
 			// 
 			this.contextMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																						this.menuItem_ShowProgress,
-																						this.menuItem2,
+																						this.menuItem_Separator,
 																						this.menuItem_CancelDownload});
 			// 
 			// menuItem_ShowProgress
@@ -154,10 +154,10 @@ namespace ModToaster
 			this.menuItem_ShowProgress.Text = "Show download progress...";
 			this.menuItem_ShowProgress.Click += new System.EventHandler(this.notifyIcon_DoubleClick);
 			// 
-			// menuItem2
+			// menuItem_Separator
 			// 
-			this.menuItem2.Index = 1;
-			this.menuItem2.Text = "-";
+			this.menuItem_Separator.Index = 1;
+			this.menuItem_Separator.Text = "-";
 			// 
 			// menuItem_CancelDownload
 			// 
