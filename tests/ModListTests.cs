@@ -22,8 +22,8 @@ namespace ModToaster.Tests
 			Assert.Equal("http://a", index["Alpha"].Link);
 			Assert.Equal("Beta", index.GetDisplayFromFile("b.zip"));
 			Assert.Null(index.GetDisplayFromFile("c.zip"));
-			Assert.Equal("b.zip", index.GetFileFromDispaly("Beta").Filename);
-			Assert.Null(index.GetFileFromDispaly("Gamma"));
+			Assert.Equal("b.zip", index.GetFileFromDisplay("Beta").Filename);
+			Assert.Null(index.GetFileFromDisplay("Gamma"));
 			Assert.Equal(7, index.GetFileSize("b.zip"));
 			Assert.Equal(-1, index.GetFileSize("c.zip"));
 			Assert.Equal(2, index.Length);

@@ -1,6 +1,6 @@
 namespace Engine
 {
-	#region Delgate Defs
+	#region Delegate Defs
 	public delegate void EngineTransferEvent(object sender, EngineTransferArgs e);
 	#endregion
 	public class EngineTransferArgs

@@ -77,7 +77,7 @@ namespace Engine
 			return null;
 		}
 
-		public FileData GetFileFromDispaly(string displayName)
+		public FileData GetFileFromDisplay(string displayName)
 		{
 			foreach(FileData fd in _files)
 			{

@@ -93,9 +93,9 @@ namespace ModToaster
 			this.Name = "MTButton";
 			this.Size = new System.Drawing.Size(208, 96);
 			this.Click += new System.EventHandler(this.pictureBox_Click);
-			this.Enter += new System.EventHandler(this.MTButton_FocuseEnterLeave);
+			this.Enter += new System.EventHandler(this.MTButton_FocusEnterLeave);
 			this.KeyDown += new KeyEventHandler(this.MTButton_KeyDown);
-			this.Leave += new System.EventHandler(this.MTButton_FocuseEnterLeave);
+			this.Leave += new System.EventHandler(this.MTButton_FocusEnterLeave);
 			this.ResumeLayout(false);
 
 		}
@@ -159,7 +159,7 @@ namespace ModToaster
 			base.OnPaint(e);
 		}
 
-		private void MTButton_FocuseEnterLeave(object sender, System.EventArgs e)
+		private void MTButton_FocusEnterLeave(object sender, System.EventArgs e)
 		{
 			Invalidate();		
 		}

@@ -815,7 +815,7 @@ namespace RFS
 			return deleg.BeginInvoke(fireNotify, fireError,callback, null);
 		}
 
-		public delegate string DownloadFileNameFileNameCallback(NotifyCallback fireNotify, ErrorCallback fireError, string remFileName, string locFileName, long size, bool resume);
+		public delegate string DownloadCallback(NotifyCallback fireNotify, ErrorCallback fireError, string remFileName, string locFileName, long size, bool resume);
 		/// <summary>
 		/// Async download.
 		/// </summary>
@@ -823,7 +823,7 @@ namespace RFS
 		/// <param name="locFileName">Destination path on local machine.</param>
 		public IAsyncResult BeginDownload(NotifyCallback fireNotify, ErrorCallback fireError, string remFileName, string locFileName, long size, bool resume, AsyncCallback callback)
 		{
-			DownloadFileNameFileNameCallback deleg = new DownloadFileNameFileNameCallback(Download);
+			DownloadCallback deleg = new DownloadCallback(Download);
 			return deleg.BeginInvoke(fireNotify, fireError, remFileName, locFileName, size, resume,
 				callback, null);
 		}

@@ -78,7 +78,7 @@ namespace RFS
 		{
 			try
 			{
-				FtpClient.DownloadFileNameFileNameCallback deleg = (FtpClient.DownloadFileNameFileNameCallback)((AsyncResult)ar).AsyncDelegate;
+				FtpClient.DownloadCallback deleg = (FtpClient.DownloadCallback)((AsyncResult)ar).AsyncDelegate;
 				string file = deleg.EndInvoke(ar);
 				// Just fire the notifier for success, otherwise (as before) there was no notification, and the 
 				// GUI locks up...
