@@ -26,7 +26,7 @@ namespace Engine
 				{
 					return null;
 				}
-				return (((FileList)_modFileLists[index])[0] as FileData).DisplayName;
+				return ((FileList)_modFileLists[index])[0].DisplayName;
 			}
 
 		}
@@ -36,7 +36,7 @@ namespace Engine
 			{
 				foreach(FileList fl in _modFileLists)
 				{
-					if ( (fl[0] as FileData).DisplayName == index )
+					if ( fl[0].DisplayName == index )
 					{
 						return fl;
 					}

@@ -48,7 +48,7 @@ namespace ModToaster
 			if(e.Status == TransferStatusEnum.Finished)
 			{
 				// Other finished transfers leave the notice open.
-				if(e.InfoMessage == "index.ml")
+				if(e.InfoMessage == Engine.LogicControl.Instance.Settings.IndexFileName)
 				{
 					//remove the event handlers
 					Engine.LogicControl.Instance.ErrorEvent -= new EngineErrorEvent(logicControl_Error);

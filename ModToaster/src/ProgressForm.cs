@@ -323,9 +323,9 @@ namespace ModToaster
 				return;
 			}
 
-			if( e.Status.ToString() == "Connecting" )
+			if( e.Status == Common.ConnectionStatusEnum.Connecting )
 				label_BytesReceived.Text = "Connecting...";
-			if( e.Status.ToString() == "Receiving" )
+			if( e.Status == Common.ConnectionStatusEnum.Receiving )
 				label_BytesReceived.Text = "Requesting data...";
 		}
 	
