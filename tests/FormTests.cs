@@ -99,7 +99,7 @@ namespace ModToaster.Tests
 			}
 
 			Settings saved = new Settings(Path.Combine(programDir, "settings.dat"));
-			Assert.Equal("127.0.0.1", saved.RemoteDirectory);
+			Assert.Equal("127.0.0.1", saved.FtpUrl);
 			Assert.Equal("modder", saved.FtpUserName);
 			Assert.Equal("toaster", saved.FtpPassword);
 		}

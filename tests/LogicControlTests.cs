@@ -23,7 +23,7 @@ namespace ModToaster.Tests
 			server = ftp.Folder;
 			Directory.SetCurrentDirectory(programDir);
 			game = TestFolder.SetUpGame("1.04");
-			logic.Settings.RemoteDirectory = "127.0.0.1";
+			logic.Settings.FtpUrl = "127.0.0.1";
 			logic.Settings.FtpUserName = FtpServerFixture.User;
 			logic.Settings.FtpPassword = FtpServerFixture.Password;
 			logic.ErrorEvent += OnError;
@@ -161,7 +161,7 @@ namespace ModToaster.Tests
 			WaitFor("Error Password incorect");
 
 			// Nothing listens there.
-			logic.Settings.RemoteDirectory = "127.0.0.2";
+			logic.Settings.FtpUrl = "127.0.0.2";
 			logic.DownloadIndex();
 			WaitFor("Error Failed to open connection to the server");
 		}

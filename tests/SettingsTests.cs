@@ -15,14 +15,14 @@ namespace ModToaster.Tests
 		public void SavedSettingsAreReadBackEncrypted()
 		{
 			Settings settings = new Settings(file);
-			settings.RemoteDirectory = "ftp.example.org";
+			settings.FtpUrl = "ftp.example.org";
 			settings.FtpUserName = "player";
 			settings.FtpPassword = "secret";
 			settings.SaveSettings();
 
 			Settings read = new Settings(file);
 
-			Assert.Equal("ftp.example.org", read.RemoteDirectory);
+			Assert.Equal("ftp.example.org", read.FtpUrl);
 			Assert.Equal("player", read.FtpUserName);
 			Assert.Equal("secret", read.FtpPassword);
 			Assert.DoesNotContain("secret", File.ReadAllText(file));
@@ -41,7 +41,7 @@ namespace ModToaster.Tests
 
 			Settings settings = new Settings(file);
 
-			Assert.Equal("", settings.RemoteDirectory);
+			Assert.Equal("", settings.FtpUrl);
 			Assert.Equal("", new Settings(file).FtpUserName);
 			Assert.NotEqual("not a settings file", File.ReadAllText(file));
 		}

@@ -309,7 +309,7 @@ namespace Engine
 
 		private void StartDownload(string fileName, long size)
 		{
-			RemoteFtpFileSystem ftp = new RemoteFtpFileSystem(_settings.RemoteDirectory, _settings.FtpUserName, _settings.FtpPassword);
+			RemoteFtpFileSystem ftp = new RemoteFtpFileSystem(_settings.FtpUrl, _settings.FtpUserName, _settings.FtpPassword);
 			ftp.NotifyErrorEvent += new RFSErrorEvent(NotifyError);
 			ftp.NotifyStatusEvent += new RFSNotifyEvent(NotifyStatus);
 			_remoteFileSystem = ftp;

@@ -77,7 +77,7 @@ namespace Engine
 		#endregion
 
 		#region Public Properties
-		public string RemoteDirectory
+		public string FtpUrl
 		{
 			get {return _settingsData.Server;}
 			set {_settingsData.Server = value;}

@@ -210,8 +210,7 @@ namespace ModToaster
 
 		private void button_Apply_Click(object sender, System.EventArgs e)
 		{
-			// The FTP url box is stored as RemoteDirectory.
-			LogicControl.Instance.Settings.RemoteDirectory = textBox_FTPUrl.Text;
+			LogicControl.Instance.Settings.FtpUrl = textBox_FTPUrl.Text;
 			LogicControl.Instance.Settings.FtpUserName = textBox_Username.Text;
 			LogicControl.Instance.Settings.FtpPassword = textBox_Password.Text;
 			LogicControl.Instance.Settings.SaveSettings();
@@ -229,7 +228,7 @@ namespace ModToaster
 
 		private void SettingsForm_Load(object sender, System.EventArgs e)
 		{
-			textBox_FTPUrl.Text = LogicControl.Instance.Settings.RemoteDirectory;
+			textBox_FTPUrl.Text = LogicControl.Instance.Settings.FtpUrl;
 			textBox_Username.Text = LogicControl.Instance.Settings.FtpUserName;
 			textBox_Password.Text = LogicControl.Instance.Settings.FtpPassword;
 			// Filling the text boxes above raises TextChanged, which enables Apply, so it is
