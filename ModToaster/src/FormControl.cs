@@ -97,9 +97,9 @@ namespace ModToaster {
             this.label_Caption.TabIndex = 14;
             this.label_Caption.Text = "Caption";
             this.label_Caption.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            this.label_Caption.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pictureBox_UpperBackground_MouseUp);
-            this.label_Caption.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pictureBox_UpperBackground_MouseMove);
-            this.label_Caption.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictureBox_UpperBackground_MouseDown);
+            this.label_Caption.MouseUp += new System.Windows.Forms.MouseEventHandler(this.FormControl_MouseUp);
+            this.label_Caption.MouseMove += new System.Windows.Forms.MouseEventHandler(this.FormControl_MouseMove);
+            this.label_Caption.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FormControl_MouseDown);
             // 
             // mtButton_Close
             // 
@@ -134,9 +134,9 @@ namespace ModToaster {
             this.Cursor = System.Windows.Forms.Cursors.SizeAll;
             this.Name = "FormControl";
             this.Size = new System.Drawing.Size(263, 25);
-            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pictureBox_UpperBackground_MouseUp);
-            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pictureBox_UpperBackground_MouseMove);
-            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictureBox_UpperBackground_MouseDown);
+            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.FormControl_MouseUp);
+            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.FormControl_MouseMove);
+            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FormControl_MouseDown);
             this.ResumeLayout(false);
         }
         #endregion
@@ -188,7 +188,7 @@ namespace ModToaster {
         #endregion
 
         #region Dragging Form
-        private void pictureBox_UpperBackground_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e) {
+        private void FormControl_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e) {
             if(draggingStateActive==false) {
                 return;
             }
@@ -212,7 +212,7 @@ namespace ModToaster {
         /// The label and the strip itself share these three handlers, so a drag can start on the
         /// caption or on bare background.
         /// </summary>
-        private void pictureBox_UpperBackground_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e) {
+        private void FormControl_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e) {
             if(draggingStateActive==true) {
                 return;
             }
@@ -225,7 +225,7 @@ namespace ModToaster {
             refY = e.Y;
         }
         
-        private void pictureBox_UpperBackground_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e) {
+        private void FormControl_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e) {
             if(draggingStateActive==false) {
                 return;
             }
